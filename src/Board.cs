@@ -215,15 +215,22 @@ public class Board : MonoBehaviour
         var dir = clickedToken.GetPoint() - this.Player.transform.position;
         // Zeroing y keeps the walk on the ground plane.
         dir.y = 0;
-        this.Player.transform.Translate(dir.normalized * playerSpeed * Time.deltaTime);
+        this.Player.transform.Translate(dir.normalized * playerSpeed * Time.deltaTime, Space.World);
     }
     /// <summary>
-    /// Links each tile to its four neighbours (North is z - 1, South is z + 1); a link next to the
-    /// empty cell or the board edge is only cleared where set to null below, and a stale link
-    /// otherwise remains.
+    /// Links each tile to its four neighbours (North is z - 1, South is z + 1); a link to the empty
+    /// cell or off the board is null.
     /// </summary>
     public void SetNeighbors()
     {
+        foreach (GameObject token in tokens)
+        {
+            if (token != null)
+            {
+                Token links = token.GetComponent<Token>();
+                links.North = links.South = links.East = links.West = null;
+            }
+        }
         // The corners and edges are handled apart so that no index goes outside the array.
         if (tokens[0, 0] != null)
         {

@@ -52,10 +52,11 @@ public class Energy : MonoBehaviour
 
     /// <summary>
     /// Refills from energy5 back to energy1, the reverse of the drain order, with 0.5 s between
-    /// cells; the last cell lights 2 s after the call. totalEnergy is not reset here.
+    /// cells; the last cell lights 2 s after the call. totalEnergy is set back to 5 at once.
     /// </summary>
     public void Replenish()
     {
+        totalEnergy = 5f;
         energy5.GetComponent<Animator>().SetBool("On", true);
         energy5.GetComponent<Animator>().SetBool("Off", false);
         StartCoroutine(Replenish1());

@@ -26,11 +26,9 @@ public class ObjectClick : MonoBehaviour
                     {
                         cost = hit.collider.GetComponent<Token>().Click();
                         clickHappened = true;
+                        myBoard.clickedToken = hit.collider.GetComponent<Token>();
                     }
                 }
-                // Set for any hit, adjacent or not, so CheckClick and the card check still look at
-                // a tile that was not charged.
-                myBoard.clickedToken = hit.collider.GetComponent<Token>();
             }
         }
         return cost;

@@ -32,6 +32,34 @@ public class GameTests
     IEnumerable<Token> Tiles() =>
         from x in Enumerable.Range(0, 12) from z in Enumerable.Range(0, 12) where Tile(x, z) != null select Tile(x, z);
 
+    GameObject At(int x, int z) => x < 0 || z < 0 || x > 11 || z > 11 ? null : board.GetToken(x, z);
+
+    Token Current => board.Player.GetComponent<Player>().myCurrentToken.GetComponent<Token>();
+
+    static GameManager Game => GameObject.Find("GameManager").GetComponent<GameManager>();
+
+    static bool Off(int cell) => GameObject.Find("energy" + cell).GetComponent<Animator>().GetBool("Off");
+
+    static bool LeafShown(string name) => GameObject.Find("Hojas").transform.Find(name).gameObject.activeSelf;
+
+    static void Click(Token tile)
+    {
+        Host.Click(tile.transform.position.x, tile.transform.position.z);
+        Host.Frame();
+    }
+
+    // One action: a click on a tile next to the player, which flips it or walks to it.
+    void Act() => Click(new[] { Current.East, Current.South, Current.West, Current.North }.First(n => n != null).GetComponent<Token>());
+
+    void SpendTurn()
+    {
+        for (int i = 0; i < 5; i++)
+        {
+            Act();
+            Host.Frames(1);
+        }
+    }
+
     static (int, int)[] FriendCells = { (0, 4), (11, 9), (8, 4), (6, 8), (10, 0) };
 
     [Fact]
@@ -51,5 +79,118 @@ public class GameTests
         var follow = GameObject.Find("Main Camera").GetComponent<Camera_follow>();
         Assert.True(follow.enabled);
         Assert.Same(board.Player.transform, follow.follow);
+    }
+
+    [Fact]
+    public void FlipsATileNextToThePlayerOnly()
+    {
+        GameScene.Click(1, 0);
+        Host.Frame();
+        Assert.True(Tile(1, 0).isFlipped);
+        Assert.Equal(4, Game.actions);
+        Assert.True(Off(1));
+
+        GameScene.Click(0, 4); // a friend's tile, far from the player
+        Host.Frame();
+        Assert.False(Tile(0, 4).isFlipped);
+        Assert.Equal(4, Game.actions);
+        Assert.Equal(0, board.FriendsFound);
+    }
+
+    [Fact]
+    public void WalksToAFaceUpNeighbour()
+    {
+        var camera = GameObject.Find("Main Camera").transform;
+        Host.Frames(2);
+        float cameraX = camera.position.x;
+        Click(Tile(1, 0));
+        Click(Tile(1, 0));
+        Assert.True(board.playerMoving);
+        Click(Tile(0, 1)); // ignored during the walk
+        Assert.False(Tile(0, 1).isFlipped);
+        Assert.Equal(3, Game.actions);
+
+        Host.Frames(2);
+        Assert.False(board.playerMoving);
+        Assert.Same(Tile(1, 0), Current);
+        Assert.True(camera.position.x > cameraX + 0.5f);
+    }
+
+    [Fact]
+    public void TurnsWithTheMouseAndStillWalksStraight()
+    {
+        Host.MoveMouse(45); // x sensibility 2: a quarter turn
+        Host.Frame();
+        Assert.Equal(1, board.Player.transform.forward.x, 3);
+
+        Click(Tile(0, 1));
+        Click(Tile(0, 1));
+        Host.Frames(3);
+        Assert.Same(Tile(0, 1), Current);
+        Assert.True(Vector3.Distance(board.Player.transform.position, Tile(0, 1).GetPoint()) <= 0.4f);
+    }
+
+    [Fact]
+    public void EndsATurnAfterFiveActions()
+    {
+        var game = Game;
+        for (int i = 0; i < 4; i++)
+        {
+            Act();
+            Host.Frames(1);
+        }
+        Act();
+        Host.Frame();
+        Assert.Equal(19, game.turns);
+        Assert.False(LeafShown("Hoja (19)"));
+        Host.Frames(0.9f);
+        Act(); // input is still off
+        Assert.Equal(5, game.actions);
+
+        Host.Frames(2.2f);
+        Assert.Equal(5, GameObject.Find("Energy").GetComponent<Energy>().totalEnergy);
+        Assert.DoesNotContain(Enumerable.Range(1, 5), Off);
+        foreach (var (x, z) in from x in Enumerable.Range(0, 12) from z in Enumerable.Range(0, 12) where Tile(x, z) != null select (x, z))
+        {
+            var t = Tile(x, z);
+            Assert.Equal(new[] { At(x, z - 1), At(x, z + 1), At(x + 1, z), At(x - 1, z) }, new[] { t.North, t.South, t.East, t.West });
+        }
+        Act();
+        Assert.Equal(4, game.actions);
+    }
+
+    [Fact]
+    public void EnergyCellsGoOffOneByOneInTheSecondTurn()
+    {
+        SpendTurn();
+        Host.Frames(3);
+        Act();
+        Assert.True(Off(1));
+        Assert.False(Off(2));
+        Host.Frames(1);
+        Act();
+        Assert.True(Off(2));
+    }
+
+    [Fact]
+    public void HeartBeatsFasterNearAFriendUntilFrozen()
+    {
+        var heart = GameObject.Find("Heart").GetComponent<Heart>();
+        var beat = heart.GetComponent<Animator>();
+        Assert.Equal(2, beat.speed); // the nearest friend is 4 away
+        var friend = GameObject.Find("Personaje1(Clone)").transform;
+        friend.position = board.Player.transform.position + new Vector3(1, 0, 0);
+        Host.Frame();
+        Assert.Equal(4, beat.speed);
+
+        heart.frost = true;
+        friend.position = new Vector3(50, 0, 50);
+        Host.Frame();
+        Assert.True(beat.GetBool("Frozen"));
+        Assert.Equal(4, beat.speed);
+        heart.frostTimer = 0;
+        Host.Frame();
+        Assert.False(heart.frost);
+        Assert.False(beat.GetBool("Frozen"));
     }
 }
