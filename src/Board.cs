@@ -464,7 +464,7 @@ public class Board : MonoBehaviour
 
     /// <summary>
     /// Deals 10 plus-one, 5 minus-three, 4 reveal and 8 frost cards to distinct non-friend tiles,
-    /// dealt in that order.
+    /// dealt in that order, each armed with reward to pay once.
     /// </summary>
     public void SetCards()
     {
@@ -486,13 +486,13 @@ public class Board : MonoBehaviour
 
         while (LIMITCARD1 > 0 || LIMITCARD2 > 0 || LIMITCARD3 > 0 || LIMITCARD4 > 0)
         {
-            // The int Range excludes its top, so the last entry in the list is never picked.
-            token = Random.Range(0, tokensInMatch.Count - 1);
+            token = Random.Range(0, tokensInMatch.Count);
             if (tokensInMatch[token] != null)
             {
                 if (LIMITCARD1 > 0 && !tokensInMatch[token].GetComponent<Token>().isPerson)
                 {
                     tokensInMatch[token].GetComponent<Token>().myCard = Token.Cards.PLUS_ONE_TURN;
+                    tokensInMatch[token].GetComponent<Token>().reward = true;
                     LIMITCARD1--;
                     // Removing the dealt tile keeps a tile from getting two cards.
                     tokensInMatch.Remove(tokensInMatch[token]);
@@ -501,6 +501,7 @@ public class Board : MonoBehaviour
                 else if (LIMITCARD2 > 0 && !tokensInMatch[token].GetComponent<Token>().isPerson)
                 {
                     tokensInMatch[token].GetComponent<Token>().myCard = Token.Cards.DOWN_TREE_TURNS;
+                    tokensInMatch[token].GetComponent<Token>().reward = true;
                     LIMITCARD2--;
                     tokensInMatch.Remove(tokensInMatch[token]);
                     continue;
@@ -508,6 +509,7 @@ public class Board : MonoBehaviour
                 else if (LIMITCARD3 > 0 && !tokensInMatch[token].GetComponent<Token>().isPerson)
                 {
                     tokensInMatch[token].GetComponent<Token>().myCard = Token.Cards.VIEW_CARD;
+                    tokensInMatch[token].GetComponent<Token>().reward = true;
                     LIMITCARD3--;
                     tokensInMatch.Remove(tokensInMatch[token]);
                     continue;
@@ -515,6 +517,7 @@ public class Board : MonoBehaviour
                 else if (LIMITCARD4 > 0 && !tokensInMatch[token].GetComponent<Token>().isPerson)
                 {
                     tokensInMatch[token].GetComponent<Token>().myCard = Token.Cards.NO_HEARTH;
+                    tokensInMatch[token].GetComponent<Token>().reward = true;
                     LIMITCARD4--;
                     tokensInMatch.Remove(tokensInMatch[token]);
                     continue;

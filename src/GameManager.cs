@@ -72,7 +72,7 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A card pays out once: reward is cleared after use, though frost and reveal do not check it.
+    /// A card pays out once: reward is cleared after use, though frost does not check it.
     /// </summary>
     void CehckCards(Token temp)
     {
@@ -109,7 +109,11 @@ public class GameManager : MonoBehaviour
                 }
                 else if (temp.myCard == Token.Cards.VIEW_CARD)
                 {
-                    ViewCards(temp);
+                    if (temp.reward)
+                    {
+                        temp.reward = false;
+                        ViewCards(temp);
+                    }
                 }
 
             }
@@ -117,8 +121,8 @@ public class GameManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Flips the four neighbours and applies their friends and cards, so a reveal next to another
-    /// reveal goes on spreading.
+    /// Flips the four neighbours and applies their friends and cards; a reveal next to another
+    /// reveal spreads once, since each pays once.
     /// </summary>
     void ViewCards(Token token)
     {

@@ -43,9 +43,8 @@ public class Leafs : MonoBehaviour
 
     public void CreateLeaf(int totalTurns)
     {
-        // Find only returns active objects, so an already hidden leaf is not found here and temp2
-        // is null.
-        GameObject temp2 = GameObject.Find("Hoja (" + totalTurns + ")");
+        // With n turns "Hoja" .. "Hoja (n-1)" show; hidden leaves are found among the children.
+        GameObject temp2 = transform.Find("Hoja (" + (totalTurns - 1) + ")").gameObject;
         temp2.SetActive(true);
     }
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The stand-in keeps the scene in statics.
@@ -41,6 +42,22 @@ public class GameTests
     static bool Off(int cell) => GameObject.Find("energy" + cell).GetComponent<Animator>().GetBool("Off");
 
     static bool LeafShown(string name) => GameObject.Find("Hojas").transform.Find(name).gameObject.activeSelf;
+
+    static int Leaves() => Enumerable.Range(0, 30).Count(i => LeafShown(i == 0 ? "Hoja" : $"Hoja ({i})"));
+
+    // Moves a card, as SetCards dealt it, onto a tile.
+    void Deal(Token.Cards card, Token to)
+    {
+        var from = Tiles().Last(t => t.myCard == card && t != to);
+        (to.myCard, to.reward, from.myCard) = (card, from.reward, Token.Cards.NONE);
+    }
+
+    // Moves the friend of tile [0, 4] onto a tile.
+    void PlaceFriend(Token to)
+    {
+        var from = Tile(0, 4);
+        (to.isPerson, to.person, to.myCard, to.reward, from.isPerson) = (true, from.person, Token.Cards.NONE, false, false);
+    }
 
     static void Click(Token tile)
     {
@@ -192,5 +209,126 @@ public class GameTests
         Host.Frame();
         Assert.False(heart.frost);
         Assert.False(beat.GetBool("Frozen"));
+    }
+
+    [Fact]
+    public void FindsAFriend()
+    {
+        PlaceFriend(Tile(1, 0));
+        Click(Tile(1, 0));
+        Host.Frame();
+        Assert.True(Tile(1, 0).person.GetComponent<MeshRenderer>().enabled);
+        var friends = GameObject.Find("Friends").GetComponent<Friends>();
+        Assert.Equal(1, friends.num);
+        Assert.Same(friends.p1, friends.friend1.GetComponent<SpriteRenderer>().sprite);
+        Assert.Equal(4, GameObject.Find("Heart").GetComponent<Heart>().frostTimer);
+    }
+
+    [Fact]
+    public void PlusOneCardAddsATurnAndALeafOnce()
+    {
+        Deal(Token.Cards.PLUS_ONE_TURN, Tile(1, 0));
+        Click(Tile(1, 0));
+        Assert.Equal(21, Game.turns);
+        Assert.Equal(21, Leaves());
+        Host.Frames(1);
+        Click(Tile(1, 0));
+        Assert.Equal(21, Game.turns);
+    }
+
+    [Fact]
+    public void MinusThreeCardTakesThreeTurnsAndLeaves()
+    {
+        Deal(Token.Cards.DOWN_TREE_TURNS, Tile(1, 0));
+        Click(Tile(1, 0));
+        Assert.Equal(17, Game.turns);
+        Assert.Equal(17, Leaves());
+    }
+
+    [Fact]
+    public void RevealFlipsTheNeighboursAndCountsTheirFriends()
+    {
+        Deal(Token.Cards.VIEW_CARD, Tile(1, 0));
+        PlaceFriend(Tile(2, 0));
+        Click(Tile(1, 0));
+        Assert.True(Tile(2, 0).isFlipped && Tile(1, 1).isFlipped);
+        Assert.Equal(1, board.FriendsFound);
+    }
+
+    [Fact]
+    public void TwoRevealsSideBySideEnd()
+    {
+        Deal(Token.Cards.VIEW_CARD, Tile(1, 0));
+        Deal(Token.Cards.VIEW_CARD, Tile(2, 0));
+        Click(Tile(1, 0));
+        Assert.True(Tile(3, 0).isFlipped);
+    }
+
+    [Fact]
+    public void FrostCardFreezesTheHeart()
+    {
+        Deal(Token.Cards.NO_HEARTH, Tile(1, 0));
+        Click(Tile(1, 0));
+        Host.Frame();
+        Assert.True(GameObject.Find("Heart").GetComponent<Animator>().GetBool("Frozen"));
+    }
+
+    [Fact]
+    public void LeavesMatchTheTurnsAfterALostTurnAndAPlusOne()
+    {
+        SpendTurn();
+        Host.Frames(3);
+        var next = new[] { Current.East, Current.South, Current.West, Current.North }
+            .Select(n => n?.GetComponent<Token>()).First(t => t != null && !t.isFlipped);
+        Deal(Token.Cards.PLUS_ONE_TURN, next);
+        Click(next);
+        Assert.Equal(20, Game.turns);
+        Assert.Equal(20, Leaves());
+        Assert.True(LeafShown("Hoja (19)"));
+    }
+
+    [Fact]
+    public void CardsCanFallOnTheLastTile()
+    {
+        Assert.Contains(Enumerable.Range(1, 30), seed =>
+        {
+            Begin(seed);
+            return (Tile(11, 11)?.myCard ?? Token.Cards.NONE) != Token.Cards.NONE;
+        });
+    }
+
+    [Fact]
+    public void FindingTheFifthFriendWins()
+    {
+        board.FriendsFound = 4;
+        GameObject.Find("Friends").GetComponent<Friends>().num = 4;
+        PlaceFriend(Tile(1, 0));
+        Click(Tile(1, 0));
+        Assert.Contains("Ganaste", console.ToString());
+        Click(Tile(0, 1)); // input is off
+        Assert.False(Tile(0, 1).isFlipped);
+        Assert.Equal(1, GameObject.Find("Win").GetComponent<Image>().canvasRenderer.GetAlpha());
+        Host.Frames(4.8f);
+        Assert.Equal(-1, Host.SceneAskedFor);
+        Host.Frames(0.2f);
+        Assert.Equal(1, Host.SceneAskedFor);
+    }
+
+    [Fact]
+    public void RunningOutOfTurnsLoses()
+    {
+        var game = Game;
+        (game.turns, game.actions) = (1, 1);
+        Act();
+        Host.Frame();
+        Assert.Contains("Perdiste", console.ToString());
+        Assert.False(LeafShown("Hoja"));
+        Act(); // input is off
+        Assert.Equal(5, game.actions);
+        Assert.Equal(1, GameObject.Find("Lost").GetComponent<Image>().canvasRenderer.GetAlpha());
+        Host.Frames(4.8f);
+        Assert.Equal(-1, Host.SceneAskedFor);
+        Host.Frames(0.2f);
+        Assert.Equal(1, Host.SceneAskedFor);
     }
 }
