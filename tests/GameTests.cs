@@ -59,6 +59,14 @@ public class GameTests
         (to.isPerson, to.person, to.myCard, to.reward, from.isPerson) = (true, from.person, Token.Cards.NONE, false, false);
     }
 
+    static void AsksForSceneOneAfterFiveSeconds()
+    {
+        Host.Frames(4.8f);
+        Assert.Equal(-1, Host.SceneAskedFor);
+        Host.Frames(0.2f);
+        Assert.Equal(1, Host.SceneAskedFor);
+    }
+
     static void Click(Token tile)
     {
         Host.Click(tile.transform.position.x, tile.transform.position.z);
@@ -308,10 +316,7 @@ public class GameTests
         Click(Tile(0, 1)); // input is off
         Assert.False(Tile(0, 1).isFlipped);
         Assert.Equal(1, GameObject.Find("Win").GetComponent<Image>().canvasRenderer.GetAlpha());
-        Host.Frames(4.8f);
-        Assert.Equal(-1, Host.SceneAskedFor);
-        Host.Frames(0.2f);
-        Assert.Equal(1, Host.SceneAskedFor);
+        AsksForSceneOneAfterFiveSeconds();
     }
 
     [Fact]
@@ -326,9 +331,6 @@ public class GameTests
         Act(); // input is off
         Assert.Equal(5, game.actions);
         Assert.Equal(1, GameObject.Find("Lost").GetComponent<Image>().canvasRenderer.GetAlpha());
-        Host.Frames(4.8f);
-        Assert.Equal(-1, Host.SceneAskedFor);
-        Host.Frames(0.2f);
-        Assert.Equal(1, Host.SceneAskedFor);
+        AsksForSceneOneAfterFiveSeconds();
     }
 }

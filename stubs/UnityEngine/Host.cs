@@ -115,7 +115,7 @@ namespace UnityEngine
             routines.Add((routine, Now + ((routine.Current as WaitForSeconds)?.seconds ?? 0), frame));
         }
 
-        internal static IEnumerable<BoxCollider> Colliders() =>
+        internal static List<BoxCollider> Colliders() =>
             scene.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<BoxCollider>()).ToList();
 
         static List<MonoBehaviour> Behaviours() =>
@@ -153,7 +153,7 @@ namespace UnityEngine
         // OnTriggerEnter goes to both objects when a trigger's box starts to overlap another box.
         static void Triggers()
         {
-            var boxes = Colliders().ToList();
+            var boxes = Colliders();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < boxes.Count; i++)
                 for (int j = i + 1; j < boxes.Count; j++)
