@@ -277,60 +277,65 @@ public class Board : MonoBehaviour
 
 
         //Tokens que estan en los costados
-        for (int x = 1; x < sizeX - 1; x++)
+        for (int x = 1; x < Mathf.Max(sizeX, sizeZ) - 1; x++)
         {
-            //north
-            if (tokens[x, 0] != null)
-                tokens[x, 0].GetComponent<Token>().North = null;
-            //west
-            if (tokens[x, 0] != null && tokens[x - 1, 0] != null)
-                tokens[x, 0].GetComponent<Token>().West = tokens[x - 1, 0];
-            //south
-            if (tokens[x, 0] != null && tokens[x, 1] != null)
-                tokens[x, 0].GetComponent<Token>().South = tokens[x, 1];
-            //east
-            if (tokens[x, 0] != null && tokens[x + 1, 0] != null)
-                tokens[x, 0].GetComponent<Token>().East = tokens[x + 1, 0];
+            if (x < sizeX - 1)
+            {
+                //north
+                if (tokens[x, 0] != null)
+                    tokens[x, 0].GetComponent<Token>().North = null;
+                //west
+                if (tokens[x, 0] != null && tokens[x - 1, 0] != null)
+                    tokens[x, 0].GetComponent<Token>().West = tokens[x - 1, 0];
+                //south
+                if (tokens[x, 0] != null && tokens[x, 1] != null)
+                    tokens[x, 0].GetComponent<Token>().South = tokens[x, 1];
+                //east
+                if (tokens[x, 0] != null && tokens[x + 1, 0] != null)
+                    tokens[x, 0].GetComponent<Token>().East = tokens[x + 1, 0];
 
-            //north
-            if (tokens[x, sizeZ - 1] != null && tokens[x, sizeZ - 2] != null)
-                tokens[x, sizeZ - 1].GetComponent<Token>().North = tokens[x, sizeZ - 2];
-            //west
-            if (tokens[x, sizeZ - 1] != null && tokens[x - 1, sizeZ - 1] != null)
-                tokens[x, sizeZ - 1].GetComponent<Token>().West = tokens[x - 1, sizeZ - 1];
-            //south
-            if (tokens[x, sizeZ - 1] != null)
-                tokens[x, sizeZ - 1].GetComponent<Token>().South = null;
-            //east
-            if (tokens[x, sizeZ - 1] != null && tokens[x + 1, sizeZ - 1] != null)
-                tokens[x, sizeZ - 1].GetComponent<Token>().East = tokens[x + 1, sizeZ - 1];
+                //north
+                if (tokens[x, sizeZ - 1] != null && tokens[x, sizeZ - 2] != null)
+                    tokens[x, sizeZ - 1].GetComponent<Token>().North = tokens[x, sizeZ - 2];
+                //west
+                if (tokens[x, sizeZ - 1] != null && tokens[x - 1, sizeZ - 1] != null)
+                    tokens[x, sizeZ - 1].GetComponent<Token>().West = tokens[x - 1, sizeZ - 1];
+                //south
+                if (tokens[x, sizeZ - 1] != null)
+                    tokens[x, sizeZ - 1].GetComponent<Token>().South = null;
+                //east
+                if (tokens[x, sizeZ - 1] != null && tokens[x + 1, sizeZ - 1] != null)
+                    tokens[x, sizeZ - 1].GetComponent<Token>().East = tokens[x + 1, sizeZ - 1];
+            }
+            // The column edges run along z, so they stop at sizeZ.
+            if (x < sizeZ - 1)
+            {
+                //north
+                if (tokens[0, x] != null && tokens[0, x - 1] != null)
+                    tokens[0, x].GetComponent<Token>().North = tokens[0, x - 1];
+                //west
+                if (tokens[0, x] != null)
+                    tokens[0, x].GetComponent<Token>().West = null;
+                //south
+                if (tokens[0, x] != null && tokens[0, x + 1] != null)
+                    tokens[0, x].GetComponent<Token>().South = tokens[0, x + 1];
+                //east
+                if (tokens[0, x] != null && tokens[1, x] != null)
+                    tokens[0, x].GetComponent<Token>().East = tokens[1, x];
 
-
-            //north
-            if (tokens[0, x] != null && tokens[0, x - 1] != null)
-                tokens[0, x].GetComponent<Token>().North = tokens[0, x - 1];
-            //west
-            if (tokens[0, x] != null)
-                tokens[0, x].GetComponent<Token>().West = null;
-            //south
-            if (tokens[0, x] != null && tokens[0, x + 1] != null)
-                tokens[0, x].GetComponent<Token>().South = tokens[0, x + 1];
-            //east
-            if (tokens[0, x] != null && tokens[1, x] != null)
-                tokens[0, x].GetComponent<Token>().East = tokens[1, x];
-
-            //north
-            if (tokens[sizeX - 1, x] != null && tokens[sizeX - 1, x - 1] != null)
-                tokens[sizeX - 1, x].GetComponent<Token>().North = tokens[sizeX - 1, x - 1];
-            //west
-            if (tokens[sizeX - 1, x] != null && tokens[sizeX - 2, x] != null)
-                tokens[sizeX - 1, x].GetComponent<Token>().West = tokens[sizeX - 2, x];
-            //south
-            if (tokens[sizeX - 1, x] != null && tokens[sizeX - 1, x + 1] != null)
-                tokens[sizeX - 1, x].GetComponent<Token>().South = tokens[sizeX - 1, x + 1];
-            //east
-            if (tokens[sizeX - 1, x] != null)
-                tokens[sizeX - 1, x].GetComponent<Token>().East = null;
+                //north
+                if (tokens[sizeX - 1, x] != null && tokens[sizeX - 1, x - 1] != null)
+                    tokens[sizeX - 1, x].GetComponent<Token>().North = tokens[sizeX - 1, x - 1];
+                //west
+                if (tokens[sizeX - 1, x] != null && tokens[sizeX - 2, x] != null)
+                    tokens[sizeX - 1, x].GetComponent<Token>().West = tokens[sizeX - 2, x];
+                //south
+                if (tokens[sizeX - 1, x] != null && tokens[sizeX - 1, x + 1] != null)
+                    tokens[sizeX - 1, x].GetComponent<Token>().South = tokens[sizeX - 1, x + 1];
+                //east
+                if (tokens[sizeX - 1, x] != null)
+                    tokens[sizeX - 1, x].GetComponent<Token>().East = null;
+            }
         }
         // Interior tiles, where all four neighbours are in range.
         for (int x = 1; x < sizeX - 1; x++)

@@ -17,21 +17,22 @@ public class GameTests
 
     public GameTests() => Begin(1);
 
-    void Begin(int seed)
+    void Begin(int seed, int sizeZ = 12)
     {
         Host.Reset();
         Console.SetOut(console);
         UnityEngine.Random.InitState(seed);
         GameScene.Build();
+        board = GameObject.Find("Board").GetComponent<Board>();
+        board.sizeZ = sizeZ;
         Host.Start();
         Host.Frame();
-        board = GameObject.Find("Board").GetComponent<Board>();
     }
 
     Token Tile(int x, int z) => board.GetToken(x, z)?.GetComponent<Token>();
 
     IEnumerable<Token> Tiles() =>
-        from x in Enumerable.Range(0, 12) from z in Enumerable.Range(0, 12) where Tile(x, z) != null select Tile(x, z);
+        from x in Enumerable.Range(0, 12) from z in Enumerable.Range(0, board.sizeZ) where Tile(x, z) != null select Tile(x, z);
 
     GameObject At(int x, int z) => x < 0 || z < 0 || x > 11 || z > 11 ? null : board.GetToken(x, z);
 
@@ -104,6 +105,10 @@ public class GameTests
         var follow = GameObject.Find("Main Camera").GetComponent<Camera_follow>();
         Assert.True(follow.enabled);
         Assert.Same(board.Player.transform, follow.follow);
+
+        Begin(1, 10); // the smallest board that holds the friends' cells
+        Assert.Equal(5, Tiles().Count(t => t.isPerson));
+        Assert.Same(board.GetToken(0, 9), Tile(0, 8).South);
     }
 
     [Fact]

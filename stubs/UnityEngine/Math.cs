@@ -64,6 +64,8 @@ namespace UnityEngine
 
         public static float Abs(float f) => Math.Abs(f);
 
+        public static int Max(int a, int b) => Math.Max(a, b);
+
         internal static float Clamp01(float f) => Math.Clamp(f, 0, 1);
     }
 
