@@ -5,9 +5,14 @@ using System.Linq;
 
 namespace UnityEngine
 {
+#pragma warning disable CS0660, CS0661 // == compares identity, as Equals already does
     public class Object
     {
         public static implicit operator bool(Object o) => o is not null;
+
+        // As in Unity, two objects are equal only when they are the same one, whatever their types.
+        public static bool operator ==(Object a, Object b) => ReferenceEquals(a, b);
+        public static bool operator !=(Object a, Object b) => !ReferenceEquals(a, b);
 
         public static GameObject Instantiate(GameObject original) => Host.Copy(original);
 
