@@ -98,25 +98,25 @@ public class Board : MonoBehaviour
                 token.reward = true;
                 // Each friend found lowers the heart's frostTimer by one.
                 heart.GetComponent<Heart>().frostTimer--;
-                // These coordinates must match the ones used in SetPersons, or the found flag for
-                // that friend is never set.
-                if (token == tokens[0, 4])
+                // A tile keeps its creation cell in x and z when Shuffle moves it; these must match
+                // the cells used in SetPersons.
+                if (token.x == 0 && token.z == 4)
                 {
                     friend.GetComponent<Friends>().foundP1 = true;
                 }
-                else if (token == tokens[11, 9])
+                else if (token.x == 11 && token.z == 9)
                 {
                     friend.GetComponent<Friends>().foundP2 = true;
                 }
-                else if (token == tokens[8, 4])
+                else if (token.x == 8 && token.z == 4)
                 {
                     friend.GetComponent<Friends>().foundP3 = true;
                 }
-                else if (token == tokens[6, 8])
+                else if (token.x == 6 && token.z == 8)
                 {
                     friend.GetComponent<Friends>().foundP4 = true;
                 }
-                else if (token == tokens[10, 0])
+                else if (token.x == 10 && token.z == 0)
                 {
                     friend.GetComponent<Friends>().foundP5 = true;
                 }
@@ -369,30 +369,36 @@ public class Board : MonoBehaviour
         GameObject p1Copy = Instantiate(p1);
         p1Copy.transform.localPosition = tokens[0, 4].GetComponent<Token>().point.transform.position;
         tokens[0, 4].GetComponent<Token>().person = p1Copy;
+        // The friend rides on its tile, so Shuffle moves both.
+        p1Copy.transform.parent = tokens[0, 4].transform;
         p1Copy.GetComponent<MeshRenderer>().enabled = false;
 
         tokens[11, 9].GetComponent<Token>().isPerson = true;
         GameObject p2Copy = Instantiate(p2);
         p2Copy.transform.localPosition = tokens[11, 9].GetComponent<Token>().point.transform.position;
         tokens[11, 9].GetComponent<Token>().person = p2Copy;
+        p2Copy.transform.parent = tokens[11, 9].transform;
         p2Copy.GetComponent<MeshRenderer>().enabled = false;
 
         tokens[8, 4].GetComponent<Token>().isPerson = true;
         GameObject p3Copy = Instantiate(p3);
         p3Copy.transform.localPosition = tokens[8, 4].GetComponent<Token>().point.transform.position;
         tokens[8, 4].GetComponent<Token>().person = p3Copy;
+        p3Copy.transform.parent = tokens[8, 4].transform;
         p3Copy.GetComponent<MeshRenderer>().enabled = false;
 
         tokens[6, 8].GetComponent<Token>().isPerson = true;
         GameObject p4Copy = Instantiate(p4);
         p4Copy.transform.localPosition = tokens[6, 8].GetComponent<Token>().point.transform.position;
         tokens[6, 8].GetComponent<Token>().person = p4Copy;
+        p4Copy.transform.parent = tokens[6, 8].transform;
         p4Copy.GetComponent<MeshRenderer>().enabled = false;
 
         tokens[10, 0].GetComponent<Token>().isPerson = true;
         GameObject p5Copy = Instantiate(p5);
         p5Copy.transform.localPosition = tokens[10, 0].GetComponent<Token>().point.transform.position;
         tokens[10, 0].GetComponent<Token>().person = p5Copy;
+        p5Copy.transform.parent = tokens[10, 0].transform;
         p5Copy.GetComponent<MeshRenderer>().enabled = false;
 
     }

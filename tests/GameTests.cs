@@ -235,6 +235,12 @@ public class GameTests
         Assert.Equal(1, friends.num);
         Assert.Same(friends.p1, friends.friend1.GetComponent<SpriteRenderer>().sprite);
         Assert.Equal(4, GameObject.Find("Heart").GetComponent<Heart>().frostTimer);
+
+        var moved = Tile(8, 4);
+        while (board.GetToken(8, 4) == moved.gameObject) board.Shuffle(); // the board slides the friend's tile away
+        Assert.True(Vector3.Distance(moved.GetPoint(), moved.person.transform.position) < 1e-4f);
+        board.CheckTokenPerson(moved);
+        Assert.True(friends.foundP3);
     }
 
     [Fact]
