@@ -179,10 +179,11 @@ public class GameManager : MonoBehaviour
     }
     IEnumerator stop3()
     {
+        yield return new WaitForSeconds(0.5f);
+
         shuffle = board.Shuffle();
         if (shuffle) board.SetNeighbors();
         myTurn = true;
         energy.GetComponent<Energy>().Replenish();
-        yield return new WaitForSeconds(0.5f);
     }
 }

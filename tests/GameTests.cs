@@ -177,7 +177,7 @@ public class GameTests
         Act(); // input is still off
         Assert.Equal(5, game.actions);
 
-        Host.Frames(2.2f);
+        Host.Frames(2.7f);
         Assert.Equal(5, GameObject.Find("Energy").GetComponent<Energy>().totalEnergy);
         Assert.DoesNotContain(Enumerable.Range(1, 5), Off);
         foreach (var (x, z) in from x in Enumerable.Range(0, 12) from z in Enumerable.Range(0, 12) where Tile(x, z) != null select (x, z))
