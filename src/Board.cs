@@ -141,8 +141,8 @@ public class Board : MonoBehaviour
         // Assumes tile [0, 0] exists; CreateToken never leaves a gap in row 0 or column 0.
         tokens[0, 0].GetComponent<Token>().Click();
         Player = Instantiate(player);
-        // Start position is fixed, not taken from the board size.
-        Player.transform.localPosition = new Vector3(-5.5f, 0.223f, -5.5f);
+        // The player starts on the point of tile [0, 0], wherever the board size puts it.
+        Player.transform.localPosition = tokens[0, 0].GetComponent<Token>().GetPoint();
         cam.GetComponent<Camera_follow>().enabled = true;
         cam.GetComponent<Camera_follow>().follow = this.Player.transform;
     }

@@ -109,6 +109,7 @@ public class GameTests
         Begin(1, 10); // the smallest board that holds the friends' cells
         Assert.Equal(5, Tiles().Count(t => t.isPerson));
         Assert.Same(board.GetToken(0, 9), Tile(0, 8).South);
+        Assert.Same(board.GetToken(0, 0), board.Player.GetComponent<Player>().myCurrentToken);
     }
 
     [Fact]
