@@ -60,7 +60,7 @@ public class GameManager : MonoBehaviour
             board.CheckClick();
             if (objectClick.clickHappened)
             {
-                CehckCards(board.GetComponent<Board>().clickedToken);
+                CheckCards(board.GetComponent<Board>().clickedToken);
                 objectClick.clickHappened = false;
             }
         }
@@ -74,7 +74,7 @@ public class GameManager : MonoBehaviour
     /// <summary>
     /// A card pays out once: reward is cleared after use, though frost does not check it.
     /// </summary>
-    void CehckCards(Token temp)
+    void CheckCards(Token temp)
     {
         if (temp != null)
         { 
@@ -132,7 +132,7 @@ public class GameManager : MonoBehaviour
             neighbor = token.North.GetComponent<Token>();
             neighbor.Flipp();
             board.GetComponent<Board>().CheckTokenPerson(neighbor);
-            CehckCards(neighbor);
+            CheckCards(neighbor);
 
         }
         if (token.South != null)
@@ -140,21 +140,21 @@ public class GameManager : MonoBehaviour
             neighbor = token.South.GetComponent<Token>();
             neighbor.Flipp();
             board.GetComponent<Board>().CheckTokenPerson(neighbor);
-            CehckCards(neighbor);
+            CheckCards(neighbor);
         }
         if (token.East != null)
         {
             neighbor = token.East.GetComponent<Token>();
             neighbor.Flipp();
             board.GetComponent<Board>().CheckTokenPerson(neighbor);
-            CehckCards(neighbor);
+            CheckCards(neighbor);
         }
         if (token.West != null)
         {
             neighbor = token.West.GetComponent<Token>();
             neighbor.Flipp();
             board.GetComponent<Board>().CheckTokenPerson(neighbor);
-            CehckCards(neighbor);
+            CheckCards(neighbor);
         }
     }
     /// <summary>
