@@ -130,7 +130,7 @@ public class GameManager : MonoBehaviour
         if (token.North != null)
         {
             neighbor = token.North.GetComponent<Token>();
-            neighbor.Flipp();
+            neighbor.Flip();
             board.GetComponent<Board>().CheckTokenPerson(neighbor);
             CheckCards(neighbor);
 
@@ -138,21 +138,21 @@ public class GameManager : MonoBehaviour
         if (token.South != null)
         {
             neighbor = token.South.GetComponent<Token>();
-            neighbor.Flipp();
+            neighbor.Flip();
             board.GetComponent<Board>().CheckTokenPerson(neighbor);
             CheckCards(neighbor);
         }
         if (token.East != null)
         {
             neighbor = token.East.GetComponent<Token>();
-            neighbor.Flipp();
+            neighbor.Flip();
             board.GetComponent<Board>().CheckTokenPerson(neighbor);
             CheckCards(neighbor);
         }
         if (token.West != null)
         {
             neighbor = token.West.GetComponent<Token>();
-            neighbor.Flipp();
+            neighbor.Flip();
             board.GetComponent<Board>().CheckTokenPerson(neighbor);
             CheckCards(neighbor);
         }

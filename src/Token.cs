@@ -64,7 +64,7 @@ public class Token : MonoBehaviour
     /// Flips without scoring or revealing the point, for flips caused by something other than a
     /// click.
     /// </summary>
-    public void Flipp()
+    public void Flip()
     {
         animator.SetBool("Click", true);
         isFlipped = true;
