@@ -60,7 +60,7 @@ public class GameManager : MonoBehaviour
             board.CheckClick();
             if (objectClick.clickHappened)
             {
-                CheckCards(board.GetComponent<Board>().clickedToken);
+                CheckCards(board.clickedToken);
                 objectClick.clickHappened = false;
             }
         }
@@ -131,7 +131,7 @@ public class GameManager : MonoBehaviour
         {
             neighbor = token.North.GetComponent<Token>();
             neighbor.Flip();
-            board.GetComponent<Board>().CheckTokenPerson(neighbor);
+            board.CheckTokenPerson(neighbor);
             CheckCards(neighbor);
 
         }
@@ -139,21 +139,21 @@ public class GameManager : MonoBehaviour
         {
             neighbor = token.South.GetComponent<Token>();
             neighbor.Flip();
-            board.GetComponent<Board>().CheckTokenPerson(neighbor);
+            board.CheckTokenPerson(neighbor);
             CheckCards(neighbor);
         }
         if (token.East != null)
         {
             neighbor = token.East.GetComponent<Token>();
             neighbor.Flip();
-            board.GetComponent<Board>().CheckTokenPerson(neighbor);
+            board.CheckTokenPerson(neighbor);
             CheckCards(neighbor);
         }
         if (token.West != null)
         {
             neighbor = token.West.GetComponent<Token>();
             neighbor.Flip();
-            board.GetComponent<Board>().CheckTokenPerson(neighbor);
+            board.CheckTokenPerson(neighbor);
             CheckCards(neighbor);
         }
     }
