@@ -42,7 +42,6 @@ public class Heart : MonoBehaviour
         if (!frost) {
             // Distance is never negative, so Abs leaves it unchanged.
             dist1 = Mathf.Abs(Vector3.Distance(meeple1.transform.position, player.transform.position));
-            dist1 = Mathf.Abs(Vector3.Distance(meeple1.transform.position, player.transform.position));
             dist2 = Mathf.Abs(Vector3.Distance(meeple2.transform.position, player.transform.position));
             dist3 = Mathf.Abs(Vector3.Distance(meeple3.transform.position, player.transform.position));
             dist4 = Mathf.Abs(Vector3.Distance(meeple4.transform.position, player.transform.position));
